@@ -4,6 +4,7 @@ using System.Collections;
 using System.Diagnostics;
 using System.Linq;
 using System.Net.Http;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 
@@ -83,14 +84,14 @@ namespace TalneRia
             await Log.Fakup(msg);
         }
 
-        // exception handling
-        public static async void Exception(Exception exc, object cls, string method)
+        // exception handling; method defaults to the caller's name
+        public static async void Exception(Exception exc, object source, [CallerMemberName] string method = "")
         {
-            // A null cls gives an empty name, so info becomes ".method".
-            string message = PrepareExceptionMessage(exc, cls?.ToString() + "." + method);
+            // A null source gives an empty name, so info becomes ".method".
+            string message = PrepareExceptionMessage(exc, source?.ToString() + "." + method);
 
             // message goes in as an argument, not as the format, so braces in it are not parsed.
-            await Log.Fatal("{0}.{1}: {2}", cls, method, message);
+            await Log.Fatal("{0}.{1}: {2}", source, method, message);
 
             // The dialog appears only after the server log call has finished or failed.
             ShowError( "Hups, nekde se stala chyba, vyvojarsky tym byl informovan. Usadte se, zaridime, opravime!" );

@@ -54,7 +54,7 @@ namespace TalneRia
     {
         public static readonly string NL = Environment.NewLine;
 
-        public static Config.Assembly Assembly = null;
+        public static Config.Assembly Assembly = new Config.Assembly();
         public static Module.DataProvider Datap;
         public static ControlPanel Ctrls;
 

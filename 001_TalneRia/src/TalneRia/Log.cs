@@ -57,6 +57,7 @@ namespace TalneRia
             try
             {
                 string data = string.Format("{0} | [{1}] | {2}", Format.TimestampNow(), Utils.Enum.GetDescription(ll), message);
+                File.AppendAllText(GetFile(), data + Environment.NewLine);
 
                 // log to server
                 ComModel retval = await Global.Ctrls.Log.Log(ll, message);

@@ -18,7 +18,7 @@ namespace TalneRia.Controller
         {
             var resp = await SendGet("add", new string[] {
                 "compid", compid, "days", days.ToString(), "title", title, "bio", bio, "place", place,
-                "b", $"{extj.LicB}", "c", $"{extj.LicC}", "d", $"{extj.LicD}", "e", $"{extj.LicE}", "prod", $"{extj.Prof}"
+                "b", $"{extj.LicB}", "c", $"{extj.LicC}", "d", $"{extj.LicD}", "e", $"{extj.LicE}", "prof", $"{extj.Prof}"
             });
             return ComModel.ParseResponseObject<JobModel>(resp);
         }

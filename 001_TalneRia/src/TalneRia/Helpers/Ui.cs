@@ -7,7 +7,7 @@ namespace TalneRia.Helpers
     {
         public static void ShowMessage(Retval retval)
         {
-            ShowMessage(retval.Rettype, retval.Message);
+            ShowMessage((RetvalType)retval.Rettype, retval.Message);
         }
 
         /// <summary>

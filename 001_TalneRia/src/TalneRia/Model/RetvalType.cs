@@ -11,5 +11,7 @@ namespace TalneRia.Model
         Fail            = 4,
         Warning         = 8,
         Error           = 16,
+        Empty           = 32,
+        InternalError   = 64,
     }
 }

@@ -5,7 +5,7 @@ using TalneRia.Model.Base;
 using TalneRia.Model;
 using TalneRia.Data;
 using System.Threading.Tasks;
-using TalneRia.Data.World;
+using static TalneRia.Data.World;
 
 namespace TalneRia.Models
 {

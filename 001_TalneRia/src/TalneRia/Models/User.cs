@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 
-using SevenZipExtractor;
-
 namespace TalneRia.Models
 {
     [Serializable]

@@ -22,9 +22,9 @@ namespace TalneRia.Module
         public abstract Task TestConnection();
         public bool IsCon()
         {
-            // The test is started but not awaited. The result reads ConnectionError as it stands
-            // when the task first yields.
-            TestConnection();
+            // Waits for the test on the thread pool, so a caller on a UI thread cannot deadlock on
+            // its own synchronization context.
+            Task.Run(TestConnection).GetAwaiter().GetResult();
             return ConnectionError == ErrorCode.ERR_NOT_NOERR_DEFLT;
         }
         public abstract Task<string> GetAsync(string url);
@@ -38,14 +38,14 @@ namespace TalneRia.Module
         /// <summary>
         /// pars are name and value pairs, so their count must be even. E.g.
         /// ("user","get","id","5","lang","cs") gives WEBAPI/user/get?id=5&amp;lang=cs. Values are
-        /// inserted without URL encoding.
+        /// URL-encoded, so "Praha &amp; okolí" arrives whole; a null value is sent empty.
         /// </summary>
         public string PrepareUrl(string module, string function, params string[] pars)
         {
             string pars_str = string.Empty;
             for (int i = 0; i < pars.Length; i += 2)
             {
-                pars_str += string.Format("{0}={1}", pars[i], pars[i + 1]);
+                pars_str += string.Format("{0}={1}", pars[i], System.Uri.EscapeDataString(pars[i + 1] ?? ""));
                 if (i + 1 < pars.Length - 1)
                 {
                     pars_str += "&";

@@ -8,7 +8,7 @@ namespace TalneRia.Utils
         /// Returns the element after key's first match, e.g. {"a","1"} with "a" gives "1". A
         /// missing key, or a key in the last position, throws.
         /// </summary>
-        public static string GetPairedValue(string[] array, string key)
+        public static string GetPairedValue(this string[] array, string key)
         {
             int index = Array.IndexOf(array, key);
             if (index >= 0 && index < array.Length - 1 && array.Length > index)

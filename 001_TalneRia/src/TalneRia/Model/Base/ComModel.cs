@@ -85,7 +85,8 @@ namespace TalneRia.Model.Base
                 {
                     response = ComModel.FromXml<Retval>(resp);
                 }
-                return response;
+                // Text that is neither T nor a Retval, e.g. an HTML error page.
+                return response ?? Retval.Create(RetvalType.Error, "ComModel object parse error, " + resp);
             }
             catch(Exception exc)
             {

@@ -1,6 +1,3 @@
-using TalneRia.Module.Component;
-using TalneRia.Module.Main;
-
 namespace TalneRia.Module.Module.Base
 {
     /// <summary>
