@@ -53,6 +53,12 @@ namespace CalvaVo.Utils
                 // store key
                 key = arg;
             }
+            // a flag given last is stored with an empty value like any other
+            if (found)
+            {
+                key = key.Replace("-", String.Empty);
+                if (!ArgVals.ContainsKey(key)) { ArgVals.Add(key, String.Empty); }
+            }
         }
 
         // print out all the arguments
