@@ -192,7 +192,7 @@ namespace ValnoVio.View
                     Prof = JiExt.JobExtCheckBoxGroupReqs["prof"].IsChecked.Value == true ? 1 : 0
                 };
 
-                RetvalEx addJobResult = RetvalEx.Create ( TalneRia.Global.Ctrls.Jobs.Update (
+                RetvalEx addJobResult = RetvalEx.Create ( await TalneRia.Global.Ctrls.Jobs.Update (
                     this.id,
                     TalneRia.Global.MyId(),
                     JiName.TboxInput.Text,

@@ -12,6 +12,8 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using static TalneRia.Global;
+using Config = TalneRia.Config;
+using Helpers = TalneRia.Helpers;
 
 namespace ValnoVio.View
 {
@@ -82,7 +84,7 @@ namespace ValnoVio.View
                 Mode = ViewMode.Login;
                 // With no remembered email the window opens on registration. After one successful
                 // sign-in it always opens on the login form.
-                if (string.IsNullOrEmpty(Settings.Default.LoginEmail))
+                if (string.IsNullOrEmpty(Properties.Settings.Default.LoginEmail))
                 {
                     Mode = ViewMode.Register;
                 }
@@ -254,7 +256,7 @@ namespace ValnoVio.View
             LblLostPass.Visibility = Visibility.Visible;
 
             // Prefills the email that the last successful sign-in stored.
-            UiEmail.SetInputText(Settings.Default.LoginEmail);
+            UiEmail.SetInputText(Properties.Settings.Default.LoginEmail);
         }
 
         #endregion
@@ -373,10 +375,10 @@ namespace ValnoVio.View
                         // with user data loaded.
                         await Global.FetchUser();
 
-                        // Saving the nick makes the next start open in login mode with this value
+                        // Saving the e-mail makes the next start open in login mode with this value
                         // prefilled.
-                        Settings.Default.LoginEmail = user.Nick;
-                        Settings.Default.Save();
+                        Properties.Settings.Default.LoginEmail = email.Text;
+                        Properties.Settings.Default.Save();
 
                         WindowHelper.OpenNew<MainWindow>(this, false);
                     }

@@ -57,7 +57,7 @@ namespace ValnoVio.View.Content
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            WindowHelper.OpenNew<AddJobWindow>(WindowManager.MW);
+            WindowHelper.OpenNew<AddJobWindow>(WindowManager.MW).SetupView();
         }
 
         /// <summary>

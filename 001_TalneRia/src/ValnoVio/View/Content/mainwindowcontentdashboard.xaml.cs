@@ -1,5 +1,4 @@
 using TalneRia;
-using TalneRia.Extensions;
 using TalneRia.Model.Base;
 using TalneRia.Models;
 using ValnoVio.Utils;

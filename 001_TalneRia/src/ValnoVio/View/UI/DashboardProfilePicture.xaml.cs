@@ -1,6 +1,5 @@
 using Microsoft.Win32;
 using TalneRia;
-using TalneRia.JsonModel;
 using ValnoVio.Utils;
 using ValnoVio.View.Modal;
 using System;
