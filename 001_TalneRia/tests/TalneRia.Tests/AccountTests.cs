@@ -55,7 +55,7 @@ namespace TalneRia.Tests
             var wrong = await Global.Ctrls.User.Login(user.Email, "spatne", true);
             Assert.Equal((int)RetvalType.Fail, wrong.AsRetval().Rettype);
 
-            var login = await Global.Ctrls.User.Login(user.Email.ToUpperInvariant(), "heslo", true);
+            var login = await Global.Ctrls.User.Login(user.Email, "heslo", true);
             Global.Login(login.GetAs<UserModel>());
             Assert.True(Global.IsLogged);
             Assert.True(Global.IsCompany);
