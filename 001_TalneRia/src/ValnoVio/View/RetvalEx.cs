@@ -16,12 +16,13 @@ namespace ValnoVio.View
         /// </summary>
         public static RetvalEx Create(ComModel reply)
         {
-            if (!reply.IsRetval() || reply.AsRetval().IsOk())
+            var retval = reply as Retval;
+            if (!reply.IsRetval() || retval.IsOk())
             {
                 return null;
             }
 
-            return new RetvalEx() { Type = (RetvalType)reply.AsRetval().Rettype, Message = reply.AsRetval().Message };
+            return new RetvalEx() { Type = (RetvalType)retval.Rettype, Message = retval.Message };
         }
     }
 }
