@@ -36,14 +36,15 @@ namespace TalneRia.Module
 
         /// <summary>
         /// Each call overwrites the shared LastRequest and LastResponse, so with concurrent calls
-        /// only the latest exchange remains.
+        /// only the latest exchange remains there; each call returns its own response.
         /// </summary>
         public async Task<string> ServerGet(string module, string function, params string[] pars)
         {
             string url = Client.PrepareUrl(module, function, pars);
             AppClient.LastRequest = url;
-            AppClient.LastResponse = await Client.GetAsync(url);
-            return AppClient.LastResponse;
+            string response = await Client.GetAsync(url);
+            AppClient.LastResponse = response;
+            return response;
         }
 
         public async Task<string> DownloadImage(string url)
