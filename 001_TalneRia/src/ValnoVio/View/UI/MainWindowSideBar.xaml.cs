@@ -48,6 +48,8 @@ namespace ValnoVio.View.UI
 
         public void JobsClick()
         {
+            // WPF skips Loaded when the same page is removed and added back, so a new page loads the list.
+            WindowManager.MWcontent[BtnJobs.Title] = new MainWindowContentJobs(BtnJobs.Title);
             BtnJobs.Click(BtnJobs);
         }
     }
