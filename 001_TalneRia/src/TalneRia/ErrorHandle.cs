@@ -151,7 +151,6 @@ namespace TalneRia
             report = "Exception, (oftype) " + info + Environment.NewLine;
             report += NewReportLine<string>("Version", Global.Assembly.Info.FullVersion());
             report += NewReportLine<string>("Device", Global.UniqueId);
-            // IsLogged reads Global.Datap, so this needs Global.Init to have built it.
             report += NewReportLine<string>("User", Global.IsLogged ? Global.MyId() : "n/a");
             report += NewSeparator();
             report += NewReportLine<string>("ExcType", exc.GetType().ToString());

@@ -61,7 +61,7 @@ namespace TalneRia
         /// <summary>
         /// Check this before the members below. They dereference LoggedUser without a null check.
         /// </summary>
-        public static bool IsLogged { get { return Datap.UserData.LoggedUser != null; } }
+        public static bool IsLogged { get { return Datap?.UserData.LoggedUser != null; } }
         public static bool IsCompany { get { return Datap.UserData.LoggedUser.IsCompany; } }
         /// <summary>
         /// The int is compared in decimal text form, e.g. 42 matches Id "42".
@@ -166,9 +166,9 @@ namespace TalneRia
             try
             {
                 Ctrls = new ControlPanel();
+                Assembly.Init();
                 Datap = new Module.DataProvider(Ctrls);
 
-                Assembly.Init();
                 Data.World.Init();
 
             }
