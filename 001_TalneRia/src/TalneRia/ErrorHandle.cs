@@ -35,7 +35,7 @@ namespace TalneRia
         {
             var sb = new System.Text.StringBuilder();
             sb.AppendLine(Date.ToString("yyyy-MM-dd HH:mm:ss.fff") + Global.NL + "  " + Message);
-            Used = false;
+            Used = true;
             return sb.ToString();
         }
     }

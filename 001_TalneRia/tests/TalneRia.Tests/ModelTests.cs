@@ -67,8 +67,12 @@ namespace TalneRia.Tests
             World.Init();
             Assert.Equal(49.1951, World.Country.GetByName("Česká republika", "Jihomoravský kraj").Coords.Latitude);
             Assert.Equal(49.4142, World.Country.GetByName("Česká republika", "Tábor").Coords.Latitude);
-            // A region name found in two provinces resolves to the first in table order.
-            Assert.Equal(20.2986, World.Country.GetByName("Slovenská republika", "Poprad").Coords.Longitude);
+            // Each region stands once, in its own province: Poprad in Prešovský kraj, not Košický.
+            Assert.Equal(20.3085, World.Country.GetByName("Slovenská republika", "Poprad").Coords.Longitude);
+            Assert.Equal(new[] { "Bratislava", "Pezinok", "Malacky", "Senec", "Modra" },
+                World.Country.GetProvince("Slovenská republika", "Bratislavský kraj").Regions.Select(r => r.ToString()));
+            var slovak = World.Country.GetCountry("Slovenská republika").Provinces.SelectMany(p => p.Regions).Select(r => r.ToString()).ToList();
+            Assert.Equal(slovak.Count, slovak.Distinct().Count());
             Assert.Null(World.Country.GetByName("Česká republika", "Atlantida"));
             Assert.Null(World.Country.GetByName("Atlantida", "Tábor"));
             Assert.Equal("Tábor", World.Country.GetRegion("Česká republika", "Jihočeský kraj", "Tábor").ToString());

@@ -223,10 +223,7 @@ namespace TalneRia.Data
                         new World.GpsRecord("Zlín", 49.2242, 17.6683)
                     }
                 });
-                // Several region names occur in more than one province here, sometimes with
-                // slightly different points: Poprad, Galanta, Senec, Považská Bystrica and others.
-                // Trnava appears twice inside Trnavský kraj. Name-based lookups return the first
-                // match in table order.
+                // Each region is listed once, under its own province.
                 CreateCountry("Slovenská republika", new World.GpsRecord[] {
                     new World.GpsRecord("Bratislavský kraj", 48.1486, 17.1077),
                     new World.GpsRecord("Banskobystrický kraj", 48.7357, 19.1545),
@@ -243,10 +240,7 @@ namespace TalneRia.Data
                         new World.GpsRecord("Pezinok", 48.2934, 17.2633),
                         new World.GpsRecord("Malacky", 48.4433, 17.2019),
                         new World.GpsRecord("Senec", 48.2176, 17.3875),
-                        new World.GpsRecord("Galanta", 48.1726, 17.7275),
-                        new World.GpsRecord("Dunajská Streda", 47.9952, 17.6251),
-                        new World.GpsRecord("Senica", 48.6826, 17.3704),
-                        new World.GpsRecord("Skalica", 48.8459, 17.2280)
+                        new World.GpsRecord("Modra", 48.3034, 17.3180),
                     },
                     new World.GpsRecord[] { // Banskobystrický kraj
                         new World.GpsRecord("Banská Bystrica", 48.7356, 19.1532),
@@ -268,13 +262,6 @@ namespace TalneRia.Data
                         new World.GpsRecord("Rožňava", 48.6671, 20.7268),
                         new World.GpsRecord("Gelnica", 48.9309, 20.9660),
                         new World.GpsRecord("Spišská Nová Ves", 48.9462, 20.3862),
-                        new World.GpsRecord("Levoča", 49.0277, 20.5929),
-                        new World.GpsRecord("Kežmarok", 49.1382, 20.4225),
-                        new World.GpsRecord("Poprad", 49.0585, 20.2986),
-                        new World.GpsRecord("Stará Ľubovňa", 49.3040, 20.6828),
-                        new World.GpsRecord("Svidník", 49.3202, 21.5661),
-                        new World.GpsRecord("Medzilaborce", 49.2671, 22.2142),
-                        new World.GpsRecord("Snina", 48.9985, 22.1660)
                     },
                     new World.GpsRecord[] { // Nitriansky kraj
                         new World.GpsRecord("Nitra", 48.3117, 18.0860),
@@ -283,12 +270,8 @@ namespace TalneRia.Data
                         new World.GpsRecord("Komárno", 47.7585, 18.1194),
                         new World.GpsRecord("Topoľčany", 48.3639, 18.1247),
                         new World.GpsRecord("Šaľa", 48.1478, 17.9204),
-                        new World.GpsRecord("Nove Mesto nad Váhom", 48.7586, 17.8385),
                         new World.GpsRecord("Zlaté Moravce", 48.3789, 18.4219),
                         new World.GpsRecord("Šurany", 48.1074, 18.1320),
-                        new World.GpsRecord("Hlohovec", 48.4191, 17.7744),
-                        new World.GpsRecord("Galanta", 48.1726, 17.7275),
-                        new World.GpsRecord("Piestany", 48.6014, 17.8315)
                     },
                     new World.GpsRecord[] { // Prešovský kraj
                         new World.GpsRecord("Prešov", 49.0025, 21.2408),
@@ -315,7 +298,6 @@ namespace TalneRia.Data
                         new World.GpsRecord("Ilava", 48.9756, 18.2292),
                         new World.GpsRecord("Trenčianske Teplice", 48.9111, 17.8377),
                         new World.GpsRecord("Púchov", 49.1245, 18.4251),
-                        new World.GpsRecord("Kysucké Nové Mesto", 49.2913, 18.8597),
                         new World.GpsRecord("Brezová pod Bradlom", 48.7753, 17.7897)
                     },
                     new World.GpsRecord[] { // Trnavský kraj
@@ -326,11 +308,6 @@ namespace TalneRia.Data
                         new World.GpsRecord("Galanta", 48.1726, 17.7275),
                         new World.GpsRecord("Hlohovec", 48.4186, 17.7748),
                         new World.GpsRecord("Skalica", 48.8443, 17.2257),
-                        new World.GpsRecord("Trnava", 48.3760, 17.5871),
-                        new World.GpsRecord("Pezinok", 48.2934, 17.2633),
-                        new World.GpsRecord("Senec", 48.2176, 17.3875),
-                        new World.GpsRecord("Malacky", 48.4433, 17.2019),
-                        new World.GpsRecord("Modra", 48.3034, 17.3180),
                     },
                     new World.GpsRecord[] { // Žilinský kraj
                         new World.GpsRecord("Žilina", 49.2223, 18.7388),
@@ -341,10 +318,8 @@ namespace TalneRia.Data
                         new World.GpsRecord("Kysucké Nové Mesto", 49.3031, 18.9111),
                         new World.GpsRecord("Dolný Kubín", 49.1962, 19.2915),
                         new World.GpsRecord("Turčianske Teplice", 49.1744, 18.8585),
-                        new World.GpsRecord("Považská Bystrica", 49.0776, 18.4429),
                         new World.GpsRecord("Námestovo", 49.4343, 19.5457),
                         new World.GpsRecord("Čadca", 49.4425, 18.7608),
-                        new World.GpsRecord("Žiar nad Hronom", 48.6811, 18.9113)
                     }
                 });
             }
@@ -385,8 +360,8 @@ namespace TalneRia.Data
             /// <summary>
             /// Searches province names first and region names only if no province matches. Matching
             /// is exact and case-sensitive. Returns null for an unknown country or name. For
-            /// example, ("Slovenská republika", "Poprad") returns the Košický kraj entry at
-            /// 49.0585, 20.2986, not the later Prešovský one.
+            /// example, ("Slovenská republika", "Poprad") returns the Prešovský kraj entry at
+            /// 49.0596, 20.3085.
             /// </summary>
             public static World.GpsRecord GetByName(string country, string key)
             {

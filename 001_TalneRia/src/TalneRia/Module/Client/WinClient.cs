@@ -16,10 +16,17 @@ namespace TalneRia.Module.Client
     {
         public override async Task TestConnection()
         {
-            // A null or empty reply to ALOHA counts as a failed connection; exceptions thrown by
-            // GetAsync propagate instead of setting ConnectionError.
-            string alohaResp = await GetAsync(ALOHA);
-            if (string.IsNullOrEmpty(alohaResp))
+            // A null or empty reply to ALOHA, or a request that fails, counts as a failed
+            // connection.
+            try
+            {
+                string alohaResp = await GetAsync(ALOHA);
+                if (string.IsNullOrEmpty(alohaResp))
+                {
+                    ConnectionError = ErrorCode.ERR_COM_CNFDB_ALOHA;
+                }
+            }
+            catch (Exception)
             {
                 ConnectionError = ErrorCode.ERR_COM_CNFDB_ALOHA;
             }
@@ -72,7 +79,8 @@ namespace TalneRia.Module.Client
                     string fullPath = GetImageUrl(path);
                     using (var httpClient = new System.Net.Http.HttpClient())
                     {
-                        byte[] photoBytes = await (await httpClient.GetAsync(fullPath)).Content.ReadAsByteArrayAsync();
+                        // An error status throws here, so no error page is stored as the image.
+                        byte[] photoBytes = await (await httpClient.GetAsync(fullPath)).EnsureSuccessStatusCode().Content.ReadAsByteArrayAsync();
                         System.IO.File.WriteAllBytes(filepath, photoBytes);
                     }
                 }

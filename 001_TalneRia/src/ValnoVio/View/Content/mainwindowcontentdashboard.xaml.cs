@@ -99,10 +99,13 @@ namespace ValnoVio.View.Content
 
                 // Setting SelectedItem raises CboxCountry_SelectionChanged, which fills the
                 // province list. If the label's country is not found, the first country is
-                // selected instead.
+                // selected instead. The province and region are picked from their labels too, so
+                // an unchanged location is sent as it stands.
                 CboxCountry.SelectedItem = TalneRia.Data.World.Country.GetCountry(LblCountry.Text);
                 if (CboxCountry.SelectedItem == null)
                     CboxCountry.SelectedIndex = 0;
+                CboxProvince.SelectedItem = TalneRia.Data.World.Country.GetProvince(LblCountry.Text, LblProvince.Text);
+                CboxRegion.SelectedItem = TalneRia.Data.World.Country.GetRegion(LblCountry.Text, LblProvince.Text, LblRegion.Text);
             }
             else
                 BtnEdit.Content = "Editovat";

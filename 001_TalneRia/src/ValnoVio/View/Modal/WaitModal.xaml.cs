@@ -51,17 +51,24 @@ namespace ValnoVio.View.Modal
             }
             this.Show();
             // Each job is awaited before the next starts, so jobs never overlap. If one throws,
-            // later jobs are skipped and the owner stays hidden.
-            foreach (KeyValuePair<Func<Task>, string> task in Tasks)
+            // later jobs are skipped, the owner is shown again, this dialog closes and the
+            // exception goes on to the caller.
+            try
             {
-                ChangeTitle(task.Value);
-                await task.Key();
+                foreach (KeyValuePair<Func<Task>, string> task in Tasks)
+                {
+                    ChangeTitle(task.Value);
+                    await task.Key();
+                }
             }
-            if (Owner != null)
+            finally
             {
-                Owner.Show();
+                if (Owner != null)
+                {
+                    Owner.Show();
+                }
+                this.Close();
             }
-            this.Close();
         }
 
         /// <summary>

@@ -61,7 +61,15 @@ namespace ValnoVio.View.UI
 
                 WaitModal = new WaitModal();
                 WaitModal.NewTask(UploadProfileImage, "Náhrávám obrázek");
-                await WaitModal.Start(WindowManager.MW);
+                // An async void handler must catch its own exceptions, e.g. a failed upload.
+                try
+                {
+                    await WaitModal.Start(WindowManager.MW);
+                }
+                catch (Exception ex)
+                {
+                    ErrorHandle.Exception(ex, this, nameof(ImageControl_MouseLeftButtonDown));
+                }
             }
         }
 
