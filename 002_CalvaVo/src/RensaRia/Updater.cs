@@ -64,6 +64,8 @@ namespace RensaRia
 			var temp = Path.GetTempPath();
 			// create directory in temp
 			var extractfolder = Path.Combine(temp, "LatestVersion");
+			// clear files left by an earlier update, so that only this version is copied
+			if (Directory.Exists(extractfolder)) { Directory.Delete(extractfolder, true); }
 			Directory.CreateDirectory(extractfolder);
 			// extract
 			Extractor.ExtractRarArchive(path, extractfolder);
@@ -80,7 +82,8 @@ namespace RensaRia
 
 			var apppath = ProcessExt.GetPath(appProcess);
 
-			appProcess.CloseMainWindow();
+			// an app with no main window, or one still running ten seconds after the request, is stopped
+			if (!appProcess.CloseMainWindow() || !appProcess.WaitForExit(10000)) { appProcess.Kill(); }
 			Console.WriteLine(" done");
 			return (new FileInfo(apppath)).Directory.FullName;
 		}

@@ -89,8 +89,7 @@ namespace RensaRia.Tests
             Assert.Contains("by LanleTo", output);
         }
 
-        [Fact]
-        public void Update_DownloadsExtractsAndCopiesTheNewVersionIntoItsFolder()
+        byte[] ServeDemo12()
         {
             var archive = new MemoryStream();
             using (var zip = new ZipArchive(archive, ZipArchiveMode.Create, true))
@@ -100,11 +99,18 @@ namespace RensaRia.Tests
             }
             Served["/app/version.txt"] = "1.2"u8.ToArray();
             Served["/app/Demo_1.2.rar"] = archive.ToArray();
+            return archive.ToArray();
+        }
+
+        [Fact]
+        public void Update_DownloadsExtractsAndCopiesTheNewVersionIntoItsFolder()
+        {
+            var archive = ServeDemo12();
 
             var (_, output) = Run("-version", "1.0", "-url", Url + "app/version.txt", "-appname", "Demo");
 
             Assert.Contains("/app/Demo_1.2.rar", Requests);
-            Assert.Equal(archive.ToArray(), File.ReadAllBytes(Path.Combine(Home, ".local", "share", "LanleTo", "Demo", "Demo_1.2.rar")));
+            Assert.Equal(archive, File.ReadAllBytes(Path.Combine(Home, ".local", "share", "LanleTo", "Demo", "Demo_1.2.rar")));
             Assert.Equal("verze 1.2", File.ReadAllText(Path.Combine(Temp, "LatestVersion", "data", "readme.txt")));
             // Demo isn't running, so the files go into the updater's own folder.
             Assert.Equal("new program", File.ReadAllText(Path.Combine(AppDir, "Demo.exe")));
@@ -112,6 +118,40 @@ namespace RensaRia.Tests
             // Starting Demo.exe there is Windows' part.
             Assert.Contains("Copying new files. . . done", output);
             Assert.Contains("Starting new version. . . done", output);
+        }
+
+        [Fact]
+        public void Update_StopsAStillRunningAppWithNoWindowAndUpdatesItsFolder()
+        {
+            ServeDemo12();
+            // A program named Demo with no main window, which a close request can't reach.
+            var running = Directory.CreateDirectory(Path.Combine(Root, "running")).FullName;
+            File.Copy("/bin/sleep", Path.Combine(running, "Demo"));
+            using var demo = Process.Start(Path.Combine(running, "Demo"), "300");
+            try
+            {
+                var (_, output) = Run("-version", "1.0", "-url", Url + "app/version.txt", "-appname", "Demo");
+                Assert.True(demo.HasExited);
+                Assert.Equal("new program", File.ReadAllText(Path.Combine(running, "Demo.exe")));
+                Assert.Contains("Copying new files. . . done", output);
+            }
+            finally
+            {
+                if (!demo.HasExited) demo.Kill();
+            }
+        }
+
+        [Fact]
+        public void Update_StopsWhenAFileCannotBeReplaced()
+        {
+            ServeDemo12();
+            // A folder stands where the new Demo.exe goes.
+            Directory.CreateDirectory(Path.Combine(AppDir, "Demo.exe"));
+            var (exit, output) = Run("-version", "1.0", "-url", Url + "app/version.txt", "-appname", "Demo");
+            Assert.NotEqual(0, exit);
+            Assert.Contains("Demo.exe", output);
+            Assert.DoesNotContain("Copying new files. . . done", output);
+            Assert.DoesNotContain("Starting new version", output);
         }
 
         [Fact]

@@ -20,8 +20,10 @@ namespace CalvaVo.Utils
                 {
                     File.Copy(newPath, newPath.Replace(sourcePath, targetPath), true);
                 }
-                catch (Exception)
+                catch (Exception exc)
                 {
+                    // a file that can't be replaced stops the update, which must not look complete
+                    throw new IOException("Copy failed: " + newPath, exc);
                 }
             }
         }
