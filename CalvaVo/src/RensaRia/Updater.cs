@@ -50,11 +50,11 @@ namespace RensaRia
 			var myAppPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "LanleTo", appname);
 			Directory.CreateDirectory(myAppPath);
 			// create path for the file
-			var dlp = Path.Combine(myAppPath, filename);
+			var downloadPath = Path.Combine(myAppPath, filename);
 			// Download the Web resource and save it into the app data folder.
-			Network.DownloadFileFromUrl(url, dlp);
+			Network.DownloadFileFromUrl(url, downloadPath);
 			Console.WriteLine(" done");
-			return dlp;
+			return downloadPath;
 		}
 
 		private string Unzip(string path)

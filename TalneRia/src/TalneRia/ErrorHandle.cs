@@ -21,10 +21,10 @@ namespace TalneRia
         public string Message;
         public bool Used;
 
-        public ErrorReport(string type, string message)
+        public ErrorReport(string from, string message)
         {
             Date = DateTime.Now;
-            From = type;
+            From = from;
             Message = message;
         }
 

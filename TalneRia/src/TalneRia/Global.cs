@@ -119,9 +119,9 @@ namespace TalneRia
         /// <summary>
         /// Entries accumulate. Nothing here removes them.
         /// </summary>
-        public static void AddError(string m, string msg)
+        public static void AddError(string from, string msg)
         {
-            Errors.Add(new ErrorReport(m, msg));
+            Errors.Add(new ErrorReport(from, msg));
         }
 
         /// <summary>

@@ -64,8 +64,8 @@ namespace TalneRia.Controller
             int cnt = 0;
             foreach(string aMsg in messages)
             {
-                string sendWho = $"{guid} {(cnt + 1).ToString("D2")}/{messages.Count.ToString("D2")} {aMsg}";
-                var resp = ComModel.ParseResponseObject<LogModel>(await SendGet(f, "msg", sendWho));
+                string chunk = $"{guid} {(cnt + 1).ToString("D2")}/{messages.Count.ToString("D2")} {aMsg}";
+                var resp = ComModel.ParseResponseObject<LogModel>(await SendGet(f, "msg", chunk));
                 // A Retval from parsing counts as a failed chunk.
                 if (ComModel.IsRetval(resp)) return Retval.Create(RetvalType.Error, $"Chunking message failed, {((object)resp as Retval).ToString()}");
 

@@ -8,7 +8,7 @@ namespace ValnoVio.View
         /// <summary>
         /// Chosen by SetupView; until SetupView runs it holds Add, the enum's default value.
         /// </summary>
-        VieMode Mode;
+        ViewMode Mode;
         Modal.WaitModal Modal;
         bool AllOk;
         /// <summary>
@@ -32,16 +32,16 @@ namespace ValnoVio.View
         {
             switch ( Mode )
             {
-                case VieMode.Add:
+                case ViewMode.Add:
                     await AddNew();
                     break;
-                case VieMode.Edit:
+                case ViewMode.Edit:
                     await UpdateJob();
                     break;
                 default:
-                    // Every VieMode value is handled above, so this only fires for a value outside
+                    // Every ViewMode value is handled above, so this only fires for a value outside
                     // the enum.
-                    throw new Exception ( "Unimplemented state in AddJobWindow.Button_Click" );
+                    throw new Exception ( "Unimplemented state in AddJobWindow.BtnMain_Click" );
             }
         }
 
@@ -54,7 +54,7 @@ namespace ValnoVio.View
             bool isCreate = id == "-1";
             if ( ! isCreate )
                 this.id = id;
-            Mode = isCreate ? VieMode.Add : VieMode.Edit;
+            Mode = isCreate ? ViewMode.Add : ViewMode.Edit;
             if ( isCreate )
                 ViewAdd();
             else
@@ -192,7 +192,7 @@ namespace ValnoVio.View
                     Prof = JiExt.JobExtCheckBoxGroupReqs["prof"].IsChecked.Value == true ? 1 : 0
                 };
 
-                RetvalEx addJobResult = RetvalEx.Create ( await TalneRia.Global.Ctrls.Jobs.Update (
+                RetvalEx updateJobResult = RetvalEx.Create ( await TalneRia.Global.Ctrls.Jobs.Update (
                     this.id,
                     TalneRia.Global.MyId(),
                     JiName.TboxInput.Text,
@@ -200,9 +200,9 @@ namespace ValnoVio.View
                     JiPlace.TboxInput.Text,
                     ext
                     ) );
-                if ( addJobResult != null )
+                if ( updateJobResult != null )
                 {
-                    Utils.Notification.ShowToast ( "Výsledek", addJobResult.Message );
+                    Utils.Notification.ShowToast ( "Výsledek", updateJobResult.Message );
                     return;
                 }
 
@@ -214,7 +214,7 @@ namespace ValnoVio.View
             }
         }
 
-        enum VieMode
+        enum ViewMode
         {
             Add,
             Edit

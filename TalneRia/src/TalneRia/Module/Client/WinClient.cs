@@ -138,7 +138,7 @@ namespace TalneRia.Module.Client
         {
             try
             {
-                var response = await HttpsClient.GetAsync(url);
+                var response = await SharedClient.GetAsync(url);
                 return await response.Content.ReadAsStringAsync();
             }
             catch (Exception exc)
@@ -155,7 +155,7 @@ namespace TalneRia.Module.Client
                 // SecurityProtocol is process-wide, so this affects every connection in the app,
                 // not only this client.
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                var response = await HttpsClient.GetAsync(url);
+                var response = await SharedClient.GetAsync(url);
                 return await response.Content.ReadAsStringAsync();
             }
             catch (Exception exc)
@@ -168,6 +168,6 @@ namespace TalneRia.Module.Client
         /// <summary>
         /// One shared instance serves all GET requests, both HTTP and HTTPS.
         /// </summary>
-        private static HttpClient HttpsClient = new HttpClient();
+        private static HttpClient SharedClient = new HttpClient();
     }
 }

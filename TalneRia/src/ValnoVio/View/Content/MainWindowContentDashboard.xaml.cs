@@ -131,14 +131,14 @@ namespace ValnoVio.View.Content
             // region list. This happens before the new provinces are bound.
             CboxProvince.SelectedIndex = -1;
 
-            var cbox = (TalneRia.Data.World.Country)CboxCountry.SelectedItem;
+            var country = (TalneRia.Data.World.Country)CboxCountry.SelectedItem;
 
-            if (cbox == null)
+            if (country == null)
                 return;
 
-            CboxProvince.ItemsSource = cbox.Provinces;
+            CboxProvince.ItemsSource = country.Provinces;
 
-            LblCountry.Text = cbox.ToString();
+            LblCountry.Text = country.ToString();
         }
 
         private void CboxProvince_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -148,24 +148,24 @@ namespace ValnoVio.View.Content
             // previous province.
             CboxRegion.ItemsSource = null;
 
-            var cbox = (TalneRia.Data.World.Province)CboxProvince.SelectedItem;
+            var province = (TalneRia.Data.World.Province)CboxProvince.SelectedItem;
 
-            if (cbox == null)
+            if (province == null)
                 return;
 
-            CboxRegion.ItemsSource = cbox.Regions;
+            CboxRegion.ItemsSource = province.Regions;
 
-            LblProvince.Text = cbox.ToString();
+            LblProvince.Text = province.ToString();
         }
 
         private void CboxRegion_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var cbox = (TalneRia.Data.World.Region)CboxRegion.SelectedItem;
+            var region = (TalneRia.Data.World.Region)CboxRegion.SelectedItem;
 
-            if (cbox == null)
+            if (region == null)
                 return;
 
-            LblRegion.Text = cbox.ToString();
+            LblRegion.Text = region.ToString();
         }
 
         /// <summary>
@@ -208,16 +208,16 @@ namespace ValnoVio.View.Content
                 return;
             }
 
-            var regModal = cresp.GetAs<SubscriptionModel>();
+            var subscription = cresp.GetAs<SubscriptionModel>();
 
             Application.Current.Dispatcher.Invoke(() =>
             {
-                if (regModal != null)
+                if (subscription != null)
                 {
                     // The end date is today plus the remaining days. For example, 30 remaining
                     // days gives the date 30 days from now, formatted as dd.MM.yyyy.
-                    DsReg.LblRem.Text = "Do: " + DateTime.Now.AddDays(regModal.RemainingDays).ToString("dd.MM.yyyy");
-                    DsReg.LblDays.Text = regModal.RemainingDays.ToString() + " dní";
+                    DsReg.LblRem.Text = "Do: " + DateTime.Now.AddDays(subscription.RemainingDays).ToString("dd.MM.yyyy");
+                    DsReg.LblDays.Text = subscription.RemainingDays.ToString() + " dní";
                 }
                 else
                 {
@@ -264,9 +264,9 @@ namespace ValnoVio.View.Content
             }
             else
             {
-                var dash = resp.GetAs<ChangeModel>();
+                var change = resp.GetAs<ChangeModel>();
 
-                if (dash != null)
+                if (change != null)
                 {
                     MessageBox.Show("Změny odeslány ke schválení");
                     // After a successful send, the page reloads from the server. Calling

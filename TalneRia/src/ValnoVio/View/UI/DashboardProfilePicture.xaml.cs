@@ -92,7 +92,7 @@ namespace ValnoVio.View.UI
             }
             catch (Exception ex)
             {
-                ErrorHandle.Exception(ex, this, "c_tor");
+                ErrorHandle.Exception(ex, this, nameof(LoadImage));
             }
 
         }
