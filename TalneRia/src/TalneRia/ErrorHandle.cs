@@ -105,8 +105,7 @@ namespace TalneRia
         {
             if (Model.Base.ComModel.IsRetval(retval))
             {
-                var exception = new Exception(info, new Exception(((Model.Retval)retval).ToString()));
-                return exception;
+                return new Exception(info, new Exception(retval.ToString()));
             }
             else
             {
@@ -181,12 +180,6 @@ namespace TalneRia
         /// </summary>
         private static string NewReportLine<T>(string key, object value)
         {
-            if (value != null)
-            {
-                T val = Utils.Format.UniversalParse<T>(value);
-                var v = val?.ToString();
-            }
-
             if (key.Length > 8)
             {
                 key = key.Substring(0, 8);

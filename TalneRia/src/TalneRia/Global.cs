@@ -66,7 +66,7 @@ namespace TalneRia
         /// <summary>
         /// The int is compared in decimal text form, e.g. 42 matches Id "42".
         /// </summary>
-        public static bool IsMyId(int id) { return Datap.UserData.LoggedUser.Id == (id.ToString() ?? ""); }
+        public static bool IsMyId(int id) { return Datap.UserData.LoggedUser.Id == id.ToString(); }
         public static bool IsMyId(string id) { return Datap.UserData.LoggedUser.Id == id; }
 
         public static string MyId()

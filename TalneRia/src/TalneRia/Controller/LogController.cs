@@ -46,8 +46,7 @@ namespace TalneRia.Controller
             // A message of exactly cut_by characters still goes out in one request.
             if (cut_by < message.Length)
             {
-                var rsp = await LogLong(lt, message, cut_by, guid);
-                return rsp;
+                return await LogLong(lt, message, cut_by, guid);
             }
             var resp = await SendGet(lt, "msg", message);
             return ComModel.ParseResponseObject<LogModel>(resp);
@@ -67,7 +66,7 @@ namespace TalneRia.Controller
                 string chunk = $"{guid} {(cnt + 1).ToString("D2")}/{messages.Count.ToString("D2")} {aMsg}";
                 var resp = ComModel.ParseResponseObject<LogModel>(await SendGet(f, "msg", chunk));
                 // A Retval from parsing counts as a failed chunk.
-                if (ComModel.IsRetval(resp)) return Retval.Create(RetvalType.Error, $"Chunking message failed, {((object)resp as Retval).ToString()}");
+                if (ComModel.IsRetval(resp)) return Retval.Create(RetvalType.Error, $"Chunking message failed, {resp}");
 
                 // 1.5 s pause after every chunk, the last one included, so 3 chunks take at least
                 // 4.5 s.

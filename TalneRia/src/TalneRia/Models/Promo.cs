@@ -63,7 +63,7 @@ namespace TalneRia.Models
             if (left <= TimeSpan.Zero)
             {
                 this.IsValid = false;
-                left = new TimeSpan(0, 0, 0, 0);
+                left = TimeSpan.Zero;
             }
             return left;
         }

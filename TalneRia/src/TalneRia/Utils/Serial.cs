@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -19,7 +18,6 @@ namespace TalneRia.Utils
                 // Only this exact declaration text is removed. Other declarations stay and go to
                 // XmlSerializer.
                 xml = xml.Replace("<?xml version=\"1.0\" encoding=\"utf-8\"?>", "");
-                var bomPreamble = Encoding.UTF8.GetString(Encoding.UTF8.GetPreamble());
 
                 XmlSerializer _ser = new XmlSerializer(type);   
 

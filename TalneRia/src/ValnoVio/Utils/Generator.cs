@@ -33,10 +33,10 @@ namespace ValnoVio.Utils
         /// </summary>
         private static string GeneratePrefix(PaymentType type, PaymentEntity entity, string uid)
         {
-            return (string.Empty + ((int)type).ToString())
+            return ((int)type).ToString()
                 + string.Format("{0}", (int)entity)
                 + DateTime.Now.ToString("yy")
-                + (uid.ToString()).PadLeft(6, '0');
+                + uid.PadLeft(6, '0');
         }
     }
 }

@@ -124,8 +124,7 @@ namespace TalneRia.Module.Client
                 form.Add(data_content, "image", filename);
 
                 HttpResponseMessage resp = await client.PostAsync(url, form);
-                string resps = await resp.Content.ReadAsStringAsync();
-                return resps;
+                return await resp.Content.ReadAsStringAsync();
             }catch(Exception exc)
             {
                 ErrorHandle.Exception(exc, this, "UploadImage");

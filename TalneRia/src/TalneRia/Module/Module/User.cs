@@ -19,7 +19,7 @@ namespace TalneRia.Module.Module {
             if (res.IsRetval()) return;
             // LoggedUser stays unchanged on a server retval. The cast only succeeds if the
             // returned object is a UserModel.
-            LoggedUser = (UserModel)(object)res;
+            LoggedUser = (UserModel)res;
         }
 
         public void LogIn(UserModel user) {

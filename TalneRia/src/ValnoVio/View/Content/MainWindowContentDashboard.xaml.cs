@@ -191,8 +191,8 @@ namespace ValnoVio.View.Content
 
             Application.Current.Dispatcher.Invoke(() =>
             {
-                DsActiveJobs.LblTextValue.Text = jmodel.ActiveCount.ToString() ?? "";
-                DsPublishedJobs.LblTextValue.Text = jmodel.PublishedCount.ToString() ?? "";
+                DsActiveJobs.LblTextValue.Text = jmodel.ActiveCount.ToString();
+                DsPublishedJobs.LblTextValue.Text = jmodel.PublishedCount.ToString();
 
                 LblCountry.Text = Global.User.Country;
                 LblProvince.Text = Global.User.Province;
